@@ -1,0 +1,11 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class LanguageInformation  {
+    public int id;
+    public string identifier;
+    public Texture2D flagTexture;
+    public Texture2D flagTextureSelected;
+    public string text;  
+}
