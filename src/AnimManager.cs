@@ -173,6 +173,10 @@ public class AnimManager : MonoBehaviour {
         }
     }
 
+    void OnMouseDown () {
+        setNewTouch (TouchType.TAP);
+    }
+
     void Update () {
         if (this.canBeTouched && !this.isTouched && !this.isStanding) {
             this.isStanding = true;

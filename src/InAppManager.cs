@@ -68,6 +68,13 @@ public class InAppManager : MonoBehaviour {
     }
 
     public void RestoreInAppPurchases () {
+        IAP.restoreCompletedTransactions(delegate(string identifier) {
+            int index = Array.IndexOf(iosProductIds, identifier);
+            if (index >= 0) {
+                dataManager.setBoughtProductStateByID(index, true);
+                lockPackages[index].Unlock();
+            }
+        });
     }
     
     

@@ -1,0 +1,5 @@
+public enum ElementsToSave {
+    OPTIONS,
+    MUTE,
+    LANGUAGE
+}
