@@ -101,7 +101,7 @@ namespace UnityEngine
 
 		public Transform transform { get; private set; }
 		public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public bool active { get { return activeInHierarchy; } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		public void SetActive(bool value)
@@ -158,14 +158,12 @@ namespace UnityEngine
 		internal bool awoken, started;
 
 		public GameObject gameObject { get; internal set; }
-		public Transform transform { get { return gameObject.transform; } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
 		internal override bool IsAlive() { return !destroyed && !gameObject.destroyed; }
 
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 	}
@@ -370,7 +368,7 @@ namespace UnityEngine
 		/// <summary>Awake for each component not yet awake, once the object is in the level and active.</summary>
 		internal static void Wake(GameObject go)
 		{
-			if (building || !go.inScene || go.destroyed || !go.activeInHierarchy) return;
+			if (building || !go.inScene || !go.activeInHierarchy) return;
 			foreach (Component c in go.components.ToArray())
 			{
 				if (c.awoken || !c.IsAlive()) continue;

@@ -60,6 +60,7 @@ public class MenuTests
 		Game.Start("MainMenu");
 		Game.Wait(0.1f);
 		Assert.Null(Game.Find("LanguageFrench"));
+		Assert.Equal("flag_english", Game.Find("LanguageFlag").GetComponent<UISprite>().spriteName);
 		Game.Click("LanguageEnglish");
 		Assert.Equal("french", Game.Saved("language"));
 		Assert.Equal("Mes livres d'images", Game.Find("Title").GetComponent<UILabel>().text);
