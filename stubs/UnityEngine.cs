@@ -47,9 +47,7 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object o)
 		{
-			Transform t = (o as GameObject ?? ((Component)o).gameObject).transform;
-			while (t.parent != null) t = t.parent;
-			t.gameObject.keep = true;
+			(o as GameObject ?? ((Component)o).gameObject).transform.root.gameObject.keep = true;
 		}
 
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
@@ -172,6 +170,8 @@ namespace UnityEngine
 	{
 		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
+
+		public Transform root { get { return (object)parentTransform == null ? this : parentTransform.root; } }
 
 		public Transform parent
 		{
@@ -352,9 +352,7 @@ namespace UnityEngine
 			pendingLevel = -1;
 			foreach (GameObject go in objects.ToArray())
 			{
-				Transform root = go.transform;
-				while (root.parent != null) root = root.parent;
-				if (!root.gameObject.keep) Object.Destroy(go);
+				if (!go.transform.root.gameObject.keep) Object.Destroy(go);
 			}
 			Application.loadedLevel = index;
 			Console.WriteLine("[engine] level " + index + " " + levels[index].Key + " loaded");
