@@ -84,6 +84,7 @@ public class AnimManager : MonoBehaviour {
             }
         }
         this.canBeTouched = true;
+        this.isStanding = true;
 
         yield return StartCoroutine ("Play", AnimType.STAND);
     }
@@ -142,7 +143,7 @@ public class AnimManager : MonoBehaviour {
         this.animPool.CrossFade (chosenClip.chosenClip.clip.name, 0.1f);
         int nbIdleCycles = 1;
         if (this.isStanding) {
-            nbIdleCycles = UnityEngine.Random.Range (1, chosenClip.chosenClip.maxAnimLoop);
+            nbIdleCycles = UnityEngine.Random.Range (1, chosenClip.chosenClip.maxAnimLoop + 1);
         }
         yield return new WaitForSeconds (nbIdleCycles * chosenClip.chosenClip.length);
         this.isTouched = false;

@@ -180,11 +180,15 @@ public class LoadingScreen : MonoBehaviour {
 				if(alpha > 1){
 					alpha = 1;
 					// Alpha is held at 1 during FadeIn while loading, and isLoading stops repeated
-					// coroutines.
+					// coroutines; without loading first, the hold starts at once.
 					if(splashType == SplashType.LoadNextLevelThenFadeOut){
 						if(Application.levelCount >= 1 && levelToLoad != string.Empty && !isLoading){
 							StartCoroutine("loadNextLevel");
 						}
+					}
+					else{
+						status = FadeStatus.FadeWaiting;
+						timeFadingInFinished = Time.time;
 					}
 				}
 				
@@ -253,6 +257,10 @@ public class LoadingScreen : MonoBehaviour {
 						if(Application.levelCount >= 1 && levelToLoad != string.Empty && !isLoading){
 							StartCoroutine("loadNextLevel");
 						}
+					}
+					else{
+						status = FadeStatus.FadeWaiting;
+						timeFadingInFinished = Time.time;
 					}
 				}
 				

@@ -205,12 +205,14 @@ public class SplashScreenManager : MonoBehaviour
 			splashCurrentAlphaValue = splashOldAlphaValue;
 			
 			splashStartFadeTimer = Time.time;
+			splashDisplayTimer = -1f;
 		}
 		else
 		{
 			splashStartFadeTimer = -1f;
 			splashDisplayTimer = -1f;
 			splashDisplayed = true;
+			launchedMainMenu = true;
 			
 			
 			async = Application.LoadLevelAsync("MainMenu");

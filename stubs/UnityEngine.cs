@@ -240,10 +240,9 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<KeyValuePair<string, Action>> levels = new List<KeyValuePair<string, Action>>();
-		static readonly List<Coroutine> coroutines = new List<Coroutine>();
+		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static bool building;
-		static int pendingLevel = -1;
-		static AsyncOperation pendingOperation;
+		static readonly List<KeyValuePair<int, AsyncOperation>> pending = new List<KeyValuePair<int, AsyncOperation>>();
 		internal static double time;
 		internal static float deltaTime;
 		internal static int frame;
@@ -262,14 +261,18 @@ namespace UnityEngine
 			levels.Clear();
 			coroutines.Clear();
 			draws.Clear();
-			pendingLevel = -1;
+			pending.Clear();
 			time = frame = 0;
 			anyKey = mouseUp = false;
 			AudioListener.volume = 1f;
 		}
 
 		/// <summary>Loads the named level at once, as the editor plays an open level.</summary>
-		public static void Load(string name) { LoadNow(levels.FindIndex(l => l.Key == name)); }
+		public static void Load(string name)
+		{
+			pending.Clear();
+			LoadNow(levels.FindIndex(l => l.Key == name));
+		}
 
 		/// <summary>Takes an object out of the level, as a prefab: not alive and not found, until a copy is instantiated.</summary>
 		public static GameObject Prefab(GameObject go)
@@ -324,11 +327,11 @@ namespace UnityEngine
 				Call(b, "OnGUI", new object[0]);
 			}
 			anyKey = mouseUp = false;
-			if (pendingLevel >= 0)
+			foreach (KeyValuePair<int, AsyncOperation> load in pending.ToList())
 			{
-				AsyncOperation operation = pendingOperation;
-				LoadNow(pendingLevel);
-				operation.isDone = true;
+				pending.Remove(load);
+				LoadNow(load.Key);
+				load.Value.isDone = true;
 			}
 		}
 
@@ -341,15 +344,15 @@ namespace UnityEngine
 
 		internal static AsyncOperation RequestLevel(string name)
 		{
-			pendingOperation = new AsyncOperation();
-			pendingLevel = levels.FindIndex(l => l.Key == name);
-			if (pendingLevel < 0) Debug.LogError("Level '" + name + "' couldn't be loaded");
-			return pendingOperation;
+			AsyncOperation operation = new AsyncOperation();
+			int index = levels.FindIndex(l => l.Key == name);
+			if (index < 0) Debug.LogError("Level '" + name + "' couldn't be loaded");
+			else pending.Add(new KeyValuePair<int, AsyncOperation>(index, operation));
+			return operation;
 		}
 
 		static void LoadNow(int index)
 		{
-			pendingLevel = -1;
 			foreach (GameObject go in objects.ToArray())
 			{
 				if (!go.transform.root.gameObject.keep) Object.Destroy(go);

@@ -34,6 +34,7 @@ public class PageTests
 		Assert.Equal("fox_start", Playing("Fox"));
 		Game.Wait(2.1f);
 		Assert.Equal("fox_stand", Playing("Fox"));
+		Assert.Single(Engine.coroutines, c => c.method == "PlayClip");
 		Game.Find("Fox").SendMessage("OnMouseDown");
 		Game.Wait(0.1f);
 		Assert.Equal("fox_touch", Playing("Fox"));

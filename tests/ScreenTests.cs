@@ -26,6 +26,7 @@ public class ScreenTests
 		}
 		Assert.Equal("MainMenu", Game.Level);
 		Assert.True(Time.time - start < 4f);
+		Assert.Equal(2, Game.Output.ToString().Split("MainMenu loaded").Length);
 	}
 
 	[Fact]
@@ -57,6 +58,19 @@ public class ScreenTests
 		Assert.Equal(1, raised);
 		Assert.True(screen.isEventNull());
 		Assert.Empty(Engine.Draws);
+	}
+
+	[Fact]
+	public void LoadingScreenThatFadesOutFirstLoadsItsLevelOnceTheFadeOutEnds()
+	{
+		Game.Start("MainMenu");
+		DataManager.GetInstance().splashScreenPrefab.GetComponent<LoadingScreen>().splashType = LoadingScreen.SplashType.FadeOutThenLoadNextLevel;
+		Game.Wait(0.1f);
+		Game.Get<LoadingScreen>().StartSplash("Splash");
+		Game.Wait(6.5f);
+		Assert.Equal("MainMenu", Game.Level);
+		Game.Wait(1f);
+		Assert.Equal("Splash", Game.Level);
 	}
 
 	[Fact]
