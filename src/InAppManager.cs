@@ -85,7 +85,7 @@ public class InAppManager : MonoBehaviour {
 
     }
 
-    void openIABqueryInventorySucceededEvent(global::OnePF.Inventory i) {
+    void openIABqueryInventorySucceededEvent(OnePF.Inventory i) {
         canMakePayments = true;
     }
 
@@ -94,7 +94,7 @@ public class InAppManager : MonoBehaviour {
         canMakePayments = false;
     }
 
-    void openIABpurchaseSucceededEvent(global::OnePF.Purchase p) {
+    void openIABpurchaseSucceededEvent(OnePF.Purchase p) {
         if (p.Sku == iosProductIds[0]) {
             dataManager.setBoughtProductStateByID(0, true);
             GameObject.Find("LockPackage2").SendMessage("Unlock");
@@ -114,7 +114,7 @@ public class InAppManager : MonoBehaviour {
     void openIABpurchaseFailedEvent(string s) {
     }
 
-    void openIABconsumePurchaseSucceededEvent(global::OnePF.Purchase p) {
+    void openIABconsumePurchaseSucceededEvent(OnePF.Purchase p) {
 
     }
     void openIABconsumePurchaseFailedEvent(string s) {
