@@ -171,9 +171,9 @@ public class HudManager : MonoBehaviour {
 	/// </summary>
 	void changePage(GameObject sender){
 		if(sender != null){
-			ButtonMessageParameters bButtonMsgParam = sender.GetComponent<ButtonMessageParameters>();
-			if(bButtonMsgParam != null){
-				int changeFactor = bButtonMsgParam.intParam;
+			ButtonMessageParameters buttonMsgParam = sender.GetComponent<ButtonMessageParameters>();
+			if(buttonMsgParam != null){
+				int changeFactor = buttonMsgParam.intParam;
 				if(currentPageId + changeFactor < (dataManager.CurrentBook.pages.Length) && currentPageId + changeFactor >= 0){
 					currentPageId += changeFactor;
 					checkButtons();
@@ -219,8 +219,8 @@ public class HudManager : MonoBehaviour {
 	/// previous-page clip plays if present.
 	/// </summary>
 	void startFable2(GameObject sender){
-		ButtonMessageParameters bButtonMsgParam = sender.GetComponent<ButtonMessageParameters>();
-		dataManager.SetCurrentBookAndPageById(bButtonMsgParam.intParam, 0);
+		ButtonMessageParameters buttonMsgParam = sender.GetComponent<ButtonMessageParameters>();
+		dataManager.SetCurrentBookAndPageById(buttonMsgParam.intParam, 0);
 		int changeFactor = 0;
 		currentPageId = 0;
 		checkButtons();
@@ -240,14 +240,14 @@ public class HudManager : MonoBehaviour {
 	/// </summary>
 	private void changeCurrentPage(int newPageId, int factor){
 		if(mainCameraAnimation != null){
-			bool forwardMode = ((factor > 0)?true:false);
+			bool forwardMode = factor > 0;
 			if(forwardMode && mainCameraAnimation.GetClip(forwardAnimName) != null){
 				mainCameraAnimation.Play(forwardAnimName);
 			}else if(!forwardMode && mainCameraAnimation.GetClip(previousAnimName) != null){
 				mainCameraAnimation.Play(previousAnimName);
 			}
 		}
-		dataManager.setCurrentForwardMode(((factor > 0)?true:false));
+		dataManager.setCurrentForwardMode(factor > 0);
 		loadingScreen.StartSplash(dataManager.CurrentBook.pages[newPageId].sceneName);
 	}
 
