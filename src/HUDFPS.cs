@@ -36,8 +36,7 @@ public class HUDFPS : MonoBehaviour
         {
             // display two fractional digits (f2 format)
             float fps = accum / frames;
-            string format = System.String.Format("{0:F2} FPS", fps);
-            fpsText = format;
+            fpsText = System.String.Format("{0:F2} FPS", fps);
 
 
             if (fps < 10)

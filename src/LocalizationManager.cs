@@ -55,8 +55,7 @@ public class LocalizationManager : MonoBehaviour {
 
     public string GetText (string key, string token) {
         if (key == "[SENSOR]SHOOT_ACCURACY") {
-            float newVal = 0;
-            newVal = float.Parse (token);
+            float newVal = float.Parse (token);
             newVal = 100 * newVal;
             token = "" + newVal;
         }

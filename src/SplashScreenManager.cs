@@ -69,18 +69,11 @@ public class SplashScreenManager : MonoBehaviour
 	/// </summary>
 	void sortSplashes(Texture2D externSplash)
 	{
-		Texture2D[] tmp = splashesSetup;
-		Texture2D[] newTab = new Texture2D[splashesSetup.Length + 1];
-		newTab[0] = externSplash;
-		for(int i = 1; i < newTab.Length; i++)
+		splashes = new Texture2D[splashesSetup.Length + 1];
+		splashes[0] = externSplash;
+		for(int i = 1; i < splashes.Length; i++)
 		{
-			newTab[i] = tmp[i-1];
-		}
-		
-		splashes = new Texture2D[newTab.Length];
-		for(int i = 0; i < newTab.Length; i++)
-		{
-			splashes[i] = newTab[i];
+			splashes[i] = splashesSetup[i-1];
 		}
 	}
 	
