@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 [RequireComponent(typeof(FxController))]
 public class AnimManager : MonoBehaviour {

@@ -26,7 +26,7 @@ public class ParentalControlManager : MonoBehaviour
 	private bool isFacebook;
 	private bool isMoreGames;
 	private bool isPurchase;
-	private bool isRecup;
+	private bool isRestore;
 	
 	private GameObject messageSender;
 	
@@ -58,7 +58,7 @@ public class ParentalControlManager : MonoBehaviour
 	{
 		isDisplayed = true;
 		ActivateBanner();
-		isRecup = true;
+		isRestore = true;
 	}
 	
 	public void ReleaseFacebookButton()
@@ -92,7 +92,7 @@ public class ParentalControlManager : MonoBehaviour
 		willRelease = true;
 		bannerGoBackTimer = Time.time;
 		
-		isRecup = false;
+		isRestore = false;
 	}
 	
 	void ActivateBanner()
@@ -160,7 +160,7 @@ public class ParentalControlManager : MonoBehaviour
 		{
 			purchaseHandler.SendMessage("OnPurchase", messageSender);
 		}
-		else if(isRecup)
+		else if(isRestore)
 		{
 			purchaseHandler.SendMessage("RestoreInAppPurchases");
 		}
